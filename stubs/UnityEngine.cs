@@ -132,7 +132,7 @@ namespace UnityEngine
         /// </summary>
         public void SendMessage(string methodName, object value)
         {
-            foreach (Component component in components.ToList())
+            foreach (Component component in components)
             {
                 Engine.Call(component, methodName, value);
             }
@@ -454,6 +454,6 @@ namespace UnityEngine.UI
 
     public class Text : Component
     {
-        public string text = "";
+        public string text;
     }
 }
