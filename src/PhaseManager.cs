@@ -30,7 +30,7 @@ public class PhaseManager : MonoBehaviour
     {
         //this is where we figure out if we are actually changing to a new phase
 
-        if (phase == 1 && sceneLoader.i == 7)
+        if (phase == 1 && sceneLoader.i == scenesInPhaseOne)
         {
             // Seven of the eight shuffled phase-one scenarios have played, so one of them is
             // always skipped.
